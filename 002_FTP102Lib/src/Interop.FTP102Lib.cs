@@ -1,0 +1,154 @@
+using System;
+using System.Collections;
+using System.Runtime.InteropServices;
+using System.Threading;
+
+namespace FTP102Lib
+{
+	internal sealed partial class _IFTPEvents_EventProvider : _IFTPEvents_Event, IDisposable
+	{
+		private UCOMIConnectionPointContainer m_ConnectionPointContainer;
+
+		private UCOMIConnectionPoint m_ConnectionPoint;
+
+		private ArrayList m_aEventSinkHelpers;
+
+		private void Init()
+		{
+			UCOMIConnectionPoint ppCP=null;
+			Guid riid = new Guid( new byte[16]
+			{
+				160, 208, 126, 227, 234, 224, 127, 76, 130, 138, 4, 73, 146, 154, 173, 0
+			});
+			m_ConnectionPointContainer.FindConnectionPoint(ref riid, out ppCP);
+			m_ConnectionPoint = ppCP;
+			m_aEventSinkHelpers = new ArrayList();
+		}
+
+		public void add_OnTransferEnd(_IFTPEvents_OnTransferEndEventHandler eventHandler)
+		{
+			// Locking serializes all add and remove calls on the shared connection point and
+			// helper list.
+			Monitor.Enter(this);
+			try
+			{
+				// The connection point is found on first subscription, and again after the last
+				// subscriber has left.
+				if (m_ConnectionPoint == null)
+				{
+					Init();
+				}
+				_IFTPEvents_SinkHelper ifTPEvents_SinkHelper = new _IFTPEvents_SinkHelper();
+				int pdwCookie = 0;
+				// Each subscription gets its own sink and cookie, and the cookie lets Unadvise
+				// detach exactly that sink.
+				m_ConnectionPoint.Advise(ifTPEvents_SinkHelper, out pdwCookie);
+				ifTPEvents_SinkHelper.m_dwCookie = pdwCookie;
+				ifTPEvents_SinkHelper.m_OnTransferEndDelegate = eventHandler;
+				m_aEventSinkHelpers.Add(ifTPEvents_SinkHelper);
+			}
+			finally
+			{
+				Monitor.Exit(this);
+			}
+		}
+
+		public void remove_OnTransferEnd(_IFTPEvents_OnTransferEndEventHandler eventHandler)
+		{
+			Monitor.Enter(this);
+			try
+			{
+				int count = m_aEventSinkHelpers.Count;
+				for (int i = 0; i < count; i++)
+				{
+					_IFTPEvents_SinkHelper ifTPEvents_SinkHelper = (_IFTPEvents_SinkHelper)m_aEventSinkHelpers[i];
+					// Each helper holds one delegate; helpers for the other event have this field
+					// null and are skipped.
+					if (ifTPEvents_SinkHelper.m_OnTransferEndDelegate != null && ifTPEvents_SinkHelper.m_OnTransferEndDelegate.Equals(eventHandler))
+					{
+						m_aEventSinkHelpers.RemoveAt(i);
+						m_ConnectionPoint.Unadvise(ifTPEvents_SinkHelper.m_dwCookie);
+						// count was read before RemoveAt, so 1 means the helper just removed was
+						// the last; the connection point is then released and nulled so the next
+						// add runs Init again.
+						if (count <= 1)
+						{
+							Marshal.ReleaseComObject(m_ConnectionPoint);
+							m_ConnectionPoint = null;
+							m_aEventSinkHelpers = null;
+						}
+						// Only the first matching helper is removed, so a handler added twice must
+						// be removed twice.
+						break;
+					}
+				}
+			}
+			finally
+			{
+				Monitor.Exit(this);
+			}
+		}
+
+		public void add_OnTransfer(_IFTPEvents_OnTransferEventHandler eventHandler)
+		{
+			Monitor.Enter(this);
+			try
+			{
+				if (m_ConnectionPoint == null)
+				{
+					Init();
+				}
+				_IFTPEvents_SinkHelper ifTPEvents_SinkHelper = new _IFTPEvents_SinkHelper();
+				int pdwCookie = 0;
+				m_ConnectionPoint.Advise(ifTPEvents_SinkHelper, out pdwCookie);
+				ifTPEvents_SinkHelper.m_dwCookie = pdwCookie;
+				ifTPEvents_SinkHelper.m_OnTransferDelegate = eventHandler;
+				m_aEventSinkHelpers.Add(ifTPEvents_SinkHelper);
+			}
+			finally
+			{
+				Monitor.Exit(this);
+			}
+		}
+
+		public void remove_OnTransfer(_IFTPEvents_OnTransferEventHandler eventHandler)
+		{
+			Monitor.Enter(this);
+			try
+			{
+				int count = m_aEventSinkHelpers.Count;
+				for (int i = 0; i < count; i++)
+				{
+					_IFTPEvents_SinkHelper ifTPEvents_SinkHelper = (_IFTPEvents_SinkHelper)m_aEventSinkHelpers[i];
+					if (ifTPEvents_SinkHelper.m_OnTransferDelegate != null && ifTPEvents_SinkHelper.m_OnTransferDelegate.Equals(eventHandler))
+					{
+						m_aEventSinkHelpers.RemoveAt(i);
+						m_ConnectionPoint.Unadvise(ifTPEvents_SinkHelper.m_dwCookie);
+						if (count <= 1)
+						{
+							Marshal.ReleaseComObject(m_ConnectionPoint);
+							m_ConnectionPoint = null;
+							m_aEventSinkHelpers = null;
+						}
+						break;
+					}
+				}
+			}
+			finally
+			{
+				Monitor.Exit(this);
+			}
+		}
+
+		public _IFTPEvents_EventProvider(object container)
+		{
+			m_ConnectionPointContainer = (UCOMIConnectionPointContainer)container;
+		}
+
+		public void Dispose()
+		{
+			Finalize();
+			GC.SuppressFinalize(this);
+		}
+	}
+}
