@@ -67,10 +67,9 @@ namespace ATLMailerLib {
                         m_aEventSinkHelpers.RemoveAt(index);
                         m_ConnectionPoint.Unadvise(_ICoMailerEvents_SinkHelper.m_dwCookie);
                         // count was read before RemoveAt, so 1 here means the list has just become
-                        // empty. The connection point is then released and set to null, so the
-                        // next add_OnSend runs Init again.
+                        // empty. The connection point is then set to null, so the next add_OnSend
+                        // runs Init again.
                         if ((count == 1)) {
-                            Marshal.ReleaseComObject(m_ConnectionPoint);
                             m_ConnectionPoint = null;
                             m_aEventSinkHelpers = null;
                         }

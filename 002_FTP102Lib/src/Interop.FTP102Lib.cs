@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Threading;
 
@@ -69,11 +70,10 @@ namespace FTP102Lib
 						m_aEventSinkHelpers.RemoveAt(i);
 						m_ConnectionPoint.Unadvise(ifTPEvents_SinkHelper.m_dwCookie);
 						// count was read before RemoveAt, so 1 means the helper just removed was
-						// the last; the connection point is then released and nulled so the next
-						// add runs Init again.
+						// the last; the connection point is then nulled so the next add runs Init
+						// again.
 						if (count <= 1)
 						{
-							Marshal.ReleaseComObject(m_ConnectionPoint);
 							m_ConnectionPoint = null;
 							m_aEventSinkHelpers = null;
 						}
@@ -126,7 +126,6 @@ namespace FTP102Lib
 						m_ConnectionPoint.Unadvise(ifTPEvents_SinkHelper.m_dwCookie);
 						if (count <= 1)
 						{
-							Marshal.ReleaseComObject(m_ConnectionPoint);
 							m_ConnectionPoint = null;
 							m_aEventSinkHelpers = null;
 						}
@@ -147,7 +146,7 @@ namespace FTP102Lib
 
 		public void Dispose()
 		{
-			Finalize();
+			typeof(object).GetMethod("Finalize", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(this, null);
 			GC.SuppressFinalize(this);
 		}
 	}

@@ -29,11 +29,9 @@ namespace FTP102Lib {
     /// <summary>
     /// Hidden from COM; used only to type the managed event handlers.
     /// </summary>
-    [TypeLibTypeAttribute(TypeLibTypeFlags.FHidden)]
     [ComVisible(false)]
     public delegate void _IFTPEvents_OnTransferEndEventHandler([In, MarshalAs(UnmanagedType.BStr)] string Error, [In] bool success);
 
-    [TypeLibTypeAttribute(TypeLibTypeFlags.FHidden)]
     [ComVisible(false)]
     public delegate void _IFTPEvents_OnTransferEventHandler(int percent);
 }
