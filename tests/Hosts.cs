@@ -54,12 +54,16 @@ sealed class Host : IDisposable
     {
         return new Host("/usr/bin/microsocks", "-i 127.0.0.1 -p {0}");
     }
-    public static string[] Mails(string maildir, int count)
+    public static string[] Mails(string maildir)
     {
-        string[] files = new string[0];
-        for (int i = 0; i < 100 && files.Length < count; i++, Thread.Sleep(100))
-            files = Directory.Exists(Path.Combine(maildir, "new")) ? Directory.GetFiles(Path.Combine(maildir, "new")) : files;
-        return Array.ConvertAll(files, File.ReadAllText);
+        string dir = Path.Combine(maildir, "new");
+        return Directory.Exists(dir) ? Array.ConvertAll(Directory.GetFiles(dir), File.ReadAllText) : new string[0];
+    }
+    public static bool Until(Func<bool> done, int seconds = 60)
+    {
+        for (int i = 0; i < seconds * 10 && !done(); i++)
+            Thread.Sleep(100);
+        return done();
     }
 
     public void Dispose()

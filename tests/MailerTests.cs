@@ -23,7 +23,8 @@ public class MailerTests
             mailer.Send();
             Assert.Equal(1, sent);
 
-            string mail = Host.Mails(maildir, 1)[0];
+            Assert.True(Host.Until(() => Host.Mails(maildir).Length == 1));
+            string mail = Host.Mails(maildir)[0];
             Assert.Contains("From: sync@example.com", mail);
             Assert.Contains("To: one@example.com, two@example.com", mail);
             Assert.Contains("Subject: Report", mail);
@@ -31,7 +32,7 @@ public class MailerTests
 
             mailer.OnSend -= handler;
             mailer.Send();
-            Assert.Equal(2, Host.Mails(maildir, 2).Length);
+            Assert.True(Host.Until(() => Host.Mails(maildir).Length == 2));
             Assert.Equal(1, sent);
         }
     }

@@ -77,8 +77,6 @@ namespace FTPSrv
 				{
 					doDeleteObsolete(item);
 				}
-				// The item is released after all three steps, since each of them reads it.
-				Marshal.ReleaseComObject(item);
 			}
 		}
 		private void doUpload(CoItem item)

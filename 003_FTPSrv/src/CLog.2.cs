@@ -8,7 +8,7 @@ using System.Text;
 
 namespace FTPSrv
 {
-	public class CLog : IDisposable
+	public partial class CLog : IDisposable
 	{
 		#region private:
 		static private CLog	log = null;
@@ -168,7 +168,6 @@ namespace FTPSrv
 				string s = mail.GetRecipient(i);
 				clMail.AddRecipient( s );
 			}
-			Marshal.ReleaseComObject(mail);
 
 			clMail.MessageText = m_mailMsg.ToString();
 			// The buffer is cleared before sending, so a report with no recipients is dropped.
@@ -183,8 +182,8 @@ namespace FTPSrv
 		{
 			if (!m_disposed)
 			{
-				if ( m_mail != null )  {Marshal.ReleaseComObject(m_mail);m_mail=null;}
-				if ( m_log  != null )  {Marshal.ReleaseComObject(m_log);m_log=null;}
+				m_mail = null;
+				m_log = null;
 				if ( m_wr   != null	)	{m_wr.Close();	m_wr  = null;}
 
 				m_disposed = true;

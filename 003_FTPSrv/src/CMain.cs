@@ -117,13 +117,12 @@ namespace FTPSrv
                     Resolve(pro);
                     CloseFTP();
                 }
-                Marshal.ReleaseComObject(pro);
             }
             m_log.SendMail(m_mail);
         }
         /// <summary>
-        /// Returns the server whose Host equals the name. Without a match it returns the last
-        /// server examined, already released, or null when there are no servers.
+        /// Returns the server whose Host equals the name, or null when none does; OpenFTP then fails
+        /// and logs the error.
         /// </summary>
         private CoServer GetServerByName(string name)
         {
@@ -137,7 +136,7 @@ namespace FTPSrv
                 {
                     break;
                 }
-                Marshal.ReleaseComObject(theServer);
+                theServer = null;
             }
             return theServer;
         }
@@ -159,9 +158,9 @@ namespace FTPSrv
                 // 25 is assigned to the FTP object's TimeOut each time before connecting.
                 ftp.TimeOut = 25;
                 if (server.Passive)
-                    ftp.TransferMode = TransferModeEnum.tmPassive;
+                    ftp.TransferMode = TransferModeEnum.Passive;
                 else
-                    ftp.TransferMode = TransferModeEnum.tmAuto;
+                    ftp.TransferMode = TransferModeEnum.Active;
                 if (server.UseProxy)
                 {
                     CoProxy proxy = m_doc.GetProxy();
@@ -171,19 +170,13 @@ namespace FTPSrv
                     ftp.ProxyUser = proxy.User;
                     ftp.ProxyPassword = proxy.Password;
                     if (proxy.ProxyType == PROXY_TYPE.pxHttp)
-                        ftp.ProxyType = ProxyTypeEnum.ptHttp;
+                        ftp.ProxyType = ProxyTypeEnum.HTTP;
                     if (proxy.ProxyType == PROXY_TYPE.pxSocks5)
-                        ftp.ProxyType = ProxyTypeEnum.ptSocks5;
+                        ftp.ProxyType = ProxyTypeEnum.SOCKS5;
                     if (proxy.ProxyType == PROXY_TYPE.pxSocks4)
-                        ftp.ProxyType = ProxyTypeEnum.ptSocks4;
-                    if (proxy.ProxyType == PROXY_TYPE.pxWinGateProxy)
-                        ftp.ProxyType = ProxyTypeEnum.ptWinGateProxy;
-                    if (proxy.ProxyType == PROXY_TYPE.pxWinGateTelnet)
-                        ftp.ProxyType = ProxyTypeEnum.ptWinGateTelnet;
-                    Marshal.ReleaseComObject(proxy);
+                        ftp.ProxyType = ProxyTypeEnum.SOCKS4;
                     proxy = null;
                 }
-                Marshal.ReleaseComObject(server);
                 server = null;
                 ftp.Connect();
 
@@ -233,7 +226,6 @@ namespace FTPSrv
                     {
                         CoMaskItem m = clPro.GetExcludeMask(i);
                         m_resolver.AddMask(m);
-                        Marshal.ReleaseComObject(m);
                     }
                 }
                 m_resolver.Load();
@@ -269,22 +261,18 @@ namespace FTPSrv
             {
                 if (m_doc != null)
                 {
-                    Marshal.ReleaseComObject(m_doc);
                     m_doc = null;
                 }
                 if (m_ftp != null)
                 {
-                    Marshal.ReleaseComObject(m_ftp);
                     m_ftp = null;
                 }
                 if (m_mail != null)
                 {
-                    Marshal.ReleaseComObject(m_mail);
                     m_ftp = null;
                 }
                 if (m_resolver != null)
                 {
-                    Marshal.ReleaseComObject(m_resolver);
                     m_resolver = null;
                 }
                 if (m_log != null)

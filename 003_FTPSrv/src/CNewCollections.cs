@@ -157,7 +157,7 @@ namespace FTPSrv
 				CFileItem cItem		= new CFileItem();
 				cItem.m_path		= _ftpPath + "/" + ftpItem.Name;
 				cItem.m_dt			= ftpItem.DateTime;
-				if(ftpItem.FileType == FileTypeEnum.ftDir)
+				if(ftpItem.FileType == FileTypeEnum.FTPFOLDER)
 				{
 					CFtpDir ftpDir	= new CFtpDir();
 					ftpDir.m_name	= ftpItem.Name;
@@ -169,7 +169,6 @@ namespace FTPSrv
 				m_alFtpFiles.Add(cItem);
 				// Subfolders are entered only after the listing loop, because listing again
 				// replaces FtpItems.
-				Marshal.ReleaseComObject(ftpItem);
 			}
 			if(m_recurrent)
 			{
