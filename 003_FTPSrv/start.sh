@@ -8,6 +8,7 @@ run=$here/run
 ftp_port=${FTP_PORT:-2121}
 smtp_port=${SMTP_PORT:-8025}
 dotnet build "$here/FTPSrv.csproj" -nologo -v q
+[ -d "$run" ] || { mkdir -p "$run"; cp -r "$here/sample/local" "$here/sample/ftp" "$run/"; }
 mkdir -p "$run/local" "$run/ftp" "$run/registry/LocalMachine/software/belderen/ftpsync"
 sed -e "s/\"2121\"/\"$ftp_port\"/; s/:8025\"/:$smtp_port\"/" "$here/sample/ftpsync.xml" > "$run/ftpsync.xml"
 cat > "$run/registry/LocalMachine/software/belderen/ftpsync/values.xml" <<VALUES
