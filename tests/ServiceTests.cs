@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Threading;
 using Xunit;
 
 // FTPSrv.exe under mono-service, with the registry under MONO_REGISTRY_PATH, as start.sh runs it.
