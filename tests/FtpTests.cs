@@ -63,6 +63,8 @@ public class FtpTests : IDisposable
         ftp.Login();
         int percent = 0;
         List<string> ends = new List<string>();
+        ftp.OnTransfer -= p => { };
+        ftp.OnTransferEnd -= (error, success) => { };
         ftp.OnTransfer += p => percent = Math.Max(percent, p);
         ftp.OnTransferEnd += (error, success) => ends.Add(error + success);
 

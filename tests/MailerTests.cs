@@ -34,6 +34,7 @@ public class MailerTests
             mailer.Send();
             Assert.True(Host.Until(() => Host.Mails(maildir).Length == 2));
             Assert.Equal(1, sent);
+            mailer.OnSend -= handler;
         }
     }
 

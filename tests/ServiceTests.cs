@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 // FTPSrv.exe under mono-service, with the registry under MONO_REGISTRY_PATH, as start.sh runs it.
@@ -113,11 +114,23 @@ public class ServiceTests : IDisposable
 		using (Host socks = Host.Socks5())
 		{
 			Run(Sample("UseProxy=\"false\"", "UseProxy=\"true\"", "Port=\"1080\"", "Port=\"" + socks.Port + "\"",
-				"<Profile ", "<Profile HostName=\"nowhere\"/>\n  <Profile "), () => Host.Mails(m_dir + "/mail").Length == 1);
+				"<Profile ", "<Profile HostName=\"nowhere\"/>\n  <Profile ", "<ReportLog ", "<Profile HostName=\"localhost\" path=\"none\" FtpPath=\"/\" DbFilePath=\"direct.db\" ConflictAction=\"caLeave\"/>\n  <ReportLog ",
+				"<Proxy ", "<Server Host=\"localhost\" Port=\"" + m_ftp.Port + "\" User=\"user\" Password=\"pass\" Passive=\"true\"/>\n  <Proxy "),
+				() => Host.Mails(m_dir + "/mail").Length == 1);
 			Assert.Contains("Object reference not set", Log());
 			Assert.True(File.Exists(m_dir + "/ftp/a.txt"));
-			Assert.Contains("connected to 127.0.0.1:" + m_ftp.Port, socks.Output);
+			Assert.True(Host.Until(() => socks.Output.Contains("connected to 127.0.0.1:" + m_ftp.Port)), socks.Output);
+			// The profile of the server without UseProxy connects directly.
+			Assert.True(File.Exists(m_dir + "/direct.db"));
+			Assert.False(Host.Until(() => socks.Output.Split('\n').Count(l => l.EndsWith(":" + m_ftp.Port)) > 1, 3), socks.Output);
 		}
+	}
+
+	[Fact]
+	public void ALogThatCannotBeOpenedStillLetsTheServiceStop()
+	{
+		Directory.CreateDirectory(m_dir + "/ftpsync.log");
+		Run(Sample(), () => m_ftp.Output.Contains("logged in"));
 	}
 
 	[Fact]

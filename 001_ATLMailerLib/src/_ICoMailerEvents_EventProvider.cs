@@ -57,7 +57,7 @@ namespace ATLMailerLib {
         
         public void remove_OnSend(_ICoMailerEvents_OnSendEventHandler value) {
             lock(this) {
-                int count = m_aEventSinkHelpers.Count;
+                int count = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
                 // The loop stops at the first match, so a handler added twice needs two removals,
                 // and each removal unadvises one sink.
                 for (int index = 0; (index < count); index = (index + 1)) {

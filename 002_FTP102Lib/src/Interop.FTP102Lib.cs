@@ -59,7 +59,7 @@ namespace FTP102Lib
 			Monitor.Enter(this);
 			try
 			{
-				int count = m_aEventSinkHelpers.Count;
+				int count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
 				for (int i = 0; i < count; i++)
 				{
 					_IFTPEvents_SinkHelper ifTPEvents_SinkHelper = (_IFTPEvents_SinkHelper)m_aEventSinkHelpers[i];
@@ -116,7 +116,7 @@ namespace FTP102Lib
 			Monitor.Enter(this);
 			try
 			{
-				int count = m_aEventSinkHelpers.Count;
+				int count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
 				for (int i = 0; i < count; i++)
 				{
 					_IFTPEvents_SinkHelper ifTPEvents_SinkHelper = (_IFTPEvents_SinkHelper)m_aEventSinkHelpers[i];

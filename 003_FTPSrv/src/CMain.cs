@@ -146,6 +146,7 @@ namespace FTPSrv
         /// </summary>
         public bool OpenFTP(CoProfile profile, CoFTP ftp)
         {
+            bool connected = false;
             try
             {
 
@@ -161,6 +162,7 @@ namespace FTPSrv
                     ftp.TransferMode = TransferModeEnum.Passive;
                 else
                     ftp.TransferMode = TransferModeEnum.Active;
+                ftp.ProxyType = ProxyTypeEnum.NONE;
                 if (server.UseProxy)
                 {
                     CoProxy proxy = m_doc.GetProxy();
@@ -179,12 +181,16 @@ namespace FTPSrv
                 }
                 server = null;
                 ftp.Connect();
+                connected = true;
 
                 ftp.Login();
             }
             catch (Exception e)
             {
                 m_log.WriteLine(e.Message, CMsgType.ReportErrors);
+                // DoProcessing closes only a profile that opened, so a failed login is closed here.
+                if (connected)
+                    ftp.Close();
                 return false;
             }
             return true;
@@ -289,13 +295,12 @@ namespace FTPSrv
         /// </summary>
         public static void RunLoop()
         {
+            CMain theMain = new CMain();
             try
             {
                 int sec = 0;
                 stop = false;
 
-                CMain theMain = new CMain();
-                
                 if (theMain.InitObjects())
                 {
                     Debug.WriteLine("Interval: " + theMain.Interval);
@@ -311,14 +316,17 @@ namespace FTPSrv
                         sec++;
                     }
                 }
-                // Cleanup and the signal happen even when initialisation failed, so Stop is not
-                // left waiting.
-                theMain.FreeObjects();
-                theMain.Event.Set();
             }
             catch (Exception e)
             {
                 Debug.WriteLine(e.Message);
+            }
+            finally
+            {
+                // Cleanup and the signal happen even when initialisation or a pass failed, so Stop
+                // is not left waiting.
+                theMain.FreeObjects();
+                theMain.Event.Set();
             }
         }
 

@@ -64,8 +64,7 @@ namespace FTPSrv
 		{
 			try
 			{
-				// Any listing error is caught below, so the resolver may receive a partial listing
-				// or none.
+				// A listing error is passed on to the caller, which then resolves nothing.
 				LoadFTP();
 				LoadFileSystem();
 				for(int i=0; i<m_alFiles.Count; i++)
@@ -88,6 +87,7 @@ namespace FTPSrv
 			catch(Exception e)
 			{
 				System.Diagnostics.Debug.WriteLine(e.Message);
+				throw;
 			}
 		}
 		public void RemoveAll()

@@ -28,7 +28,7 @@ namespace FTPSrv
 			// The service is started automatically.
 			serviceInstaller.StartType = ServiceStartMode.Automatic;
 			// ServiceName must equal those on ServiceBase derived classes.    
-			serviceInstaller.ServiceName = "FtpSync";
+			serviceInstaller.ServiceName = "FTPSyncSrv";
 			serviceInstaller.DisplayName = "FtpSync";
 			// Add installers to collection. Order is not important.
 			Installers.Add(serviceInstaller);
