@@ -34,7 +34,7 @@ public class ServiceTests : IDisposable
 	/// </summary>
 	string Sample(params string[] replacements)
 	{
-		string doc = File.ReadAllText(AppDomain.CurrentDomain.BaseDirectory + "/../../../../003_FTPSrv/sample/ftpsync.xml")
+		string doc = File.ReadAllText(AppDomain.CurrentDomain.BaseDirectory + "/../../../../FTPSrv/sample/ftpsync.xml")
 			.Replace("\"2121\"", "\"" + m_ftp.Port + "\"").Replace(":8025", ":" + m_smtp.Port);
 		for (int i = 0; i < replacements.Length; i += 2)
 			doc = doc.Replace(replacements[i], replacements[i + 1]);

@@ -6,7 +6,7 @@ namespace ATLMailerLib
 
     /// <summary>
     /// The connection point a component hands out from FindConnectionPoint: it keeps the advised
-    /// sinks by cookie, and the component calls its events on GetSinks(). 002_FTP102Lib compiles
+    /// sinks by cookie, and the component calls its events on GetSinks(). FTP102Lib compiles
     /// this file too.
     /// </summary>
     internal sealed class CConnectionPoint : UCOMIConnectionPoint
