@@ -39,14 +39,14 @@ namespace FTP102Lib
 				{
 					Init();
 				}
-				_IFTPEvents_SinkHelper ifTPEvents_SinkHelper = new _IFTPEvents_SinkHelper();
+				_IFTPEvents_SinkHelper sinkHelper = new _IFTPEvents_SinkHelper();
 				int pdwCookie = 0;
 				// Each subscription gets its own sink and cookie, and the cookie lets Unadvise
 				// detach exactly that sink.
-				m_ConnectionPoint.Advise(ifTPEvents_SinkHelper, out pdwCookie);
-				ifTPEvents_SinkHelper.m_dwCookie = pdwCookie;
-				ifTPEvents_SinkHelper.m_OnTransferEndDelegate = eventHandler;
-				m_aEventSinkHelpers.Add(ifTPEvents_SinkHelper);
+				m_ConnectionPoint.Advise(sinkHelper, out pdwCookie);
+				sinkHelper.m_dwCookie = pdwCookie;
+				sinkHelper.m_OnTransferEndDelegate = eventHandler;
+				m_aEventSinkHelpers.Add(sinkHelper);
 			}
 			finally
 			{
@@ -62,13 +62,13 @@ namespace FTP102Lib
 				int count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
 				for (int i = 0; i < count; i++)
 				{
-					_IFTPEvents_SinkHelper ifTPEvents_SinkHelper = (_IFTPEvents_SinkHelper)m_aEventSinkHelpers[i];
+					_IFTPEvents_SinkHelper sinkHelper = (_IFTPEvents_SinkHelper)m_aEventSinkHelpers[i];
 					// Each helper holds one delegate; helpers for the other event have this field
 					// null and are skipped.
-					if (ifTPEvents_SinkHelper.m_OnTransferEndDelegate != null && ifTPEvents_SinkHelper.m_OnTransferEndDelegate.Equals(eventHandler))
+					if (sinkHelper.m_OnTransferEndDelegate != null && sinkHelper.m_OnTransferEndDelegate.Equals(eventHandler))
 					{
 						m_aEventSinkHelpers.RemoveAt(i);
-						m_ConnectionPoint.Unadvise(ifTPEvents_SinkHelper.m_dwCookie);
+						m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
 						// count was read before RemoveAt, so 1 means the helper just removed was
 						// the last; the connection point is then nulled so the next add runs Init
 						// again.
@@ -98,12 +98,12 @@ namespace FTP102Lib
 				{
 					Init();
 				}
-				_IFTPEvents_SinkHelper ifTPEvents_SinkHelper = new _IFTPEvents_SinkHelper();
+				_IFTPEvents_SinkHelper sinkHelper = new _IFTPEvents_SinkHelper();
 				int pdwCookie = 0;
-				m_ConnectionPoint.Advise(ifTPEvents_SinkHelper, out pdwCookie);
-				ifTPEvents_SinkHelper.m_dwCookie = pdwCookie;
-				ifTPEvents_SinkHelper.m_OnTransferDelegate = eventHandler;
-				m_aEventSinkHelpers.Add(ifTPEvents_SinkHelper);
+				m_ConnectionPoint.Advise(sinkHelper, out pdwCookie);
+				sinkHelper.m_dwCookie = pdwCookie;
+				sinkHelper.m_OnTransferDelegate = eventHandler;
+				m_aEventSinkHelpers.Add(sinkHelper);
 			}
 			finally
 			{
@@ -119,11 +119,11 @@ namespace FTP102Lib
 				int count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
 				for (int i = 0; i < count; i++)
 				{
-					_IFTPEvents_SinkHelper ifTPEvents_SinkHelper = (_IFTPEvents_SinkHelper)m_aEventSinkHelpers[i];
-					if (ifTPEvents_SinkHelper.m_OnTransferDelegate != null && ifTPEvents_SinkHelper.m_OnTransferDelegate.Equals(eventHandler))
+					_IFTPEvents_SinkHelper sinkHelper = (_IFTPEvents_SinkHelper)m_aEventSinkHelpers[i];
+					if (sinkHelper.m_OnTransferDelegate != null && sinkHelper.m_OnTransferDelegate.Equals(eventHandler))
 					{
 						m_aEventSinkHelpers.RemoveAt(i);
-						m_ConnectionPoint.Unadvise(ifTPEvents_SinkHelper.m_dwCookie);
+						m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
 						if (count <= 1)
 						{
 							m_ConnectionPoint = null;

@@ -17,15 +17,15 @@ namespace FTP102Lib {
         /// </summary>
         public int m_dwCookie;
         
-        public void OnTransferEnd(string a, bool b) {
+        public void OnTransferEnd(string Error, bool success) {
             if ((this.m_OnTransferEndDelegate != null)) {
-                this.m_OnTransferEndDelegate(a, b);
+                this.m_OnTransferEndDelegate(Error, success);
             }
         }
         
-        public void OnTransfer(int a) {
+        public void OnTransfer(int percent) {
             if ((this.m_OnTransferDelegate != null)) {
-                this.m_OnTransferDelegate(a);
+                this.m_OnTransferDelegate(percent);
             }
         }
         
