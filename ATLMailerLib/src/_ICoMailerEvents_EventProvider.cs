@@ -4,7 +4,7 @@ namespace ATLMailerLib {
     using System.Collections;
     using System.Reflection;
 
-    [System.Runtime.InteropServices.TypeLibType(((short)(2)))]
+    [System.Runtime.InteropServices.TypeLibType(TypeLibTypeFlags.FCanCreate)]
     [System.Runtime.InteropServices.ComVisible(false)]
     internal sealed partial class _ICoMailerEvents_EventProvider : _ICoMailerEvents_Event, IDisposable { 
         private UCOMIConnectionPointContainer m_ConnectionPointContainer;
@@ -12,8 +12,7 @@ namespace ATLMailerLib {
         private UCOMIConnectionPoint m_ConnectionPoint;
 
         private void Init() {
-            UCOMIConnectionPoint tmp = null;
-            Guid CLSID_ICoMailerEvents = new System.Guid(new byte[] {
+            Guid riid = new System.Guid(new byte[] {
                                                                         120,
                                                                         135,
                                                                         208,
@@ -30,8 +29,7 @@ namespace ATLMailerLib {
                                                                         12,
                                                                         132,
                                                                         45});
-            m_ConnectionPointContainer.FindConnectionPoint(ref CLSID_ICoMailerEvents, out tmp);
-            m_ConnectionPoint = ((UCOMIConnectionPoint)(tmp));
+            m_ConnectionPointContainer.FindConnectionPoint(ref riid, out m_ConnectionPoint);
             m_aEventSinkHelpers = new ArrayList();
         }
         

@@ -16,13 +16,11 @@ namespace FTP102Lib
 
 		private void Init()
 		{
-			UCOMIConnectionPoint ppCP=null;
 			Guid riid = new Guid( new byte[16]
 			{
 				160, 208, 126, 227, 234, 224, 127, 76, 130, 138, 4, 73, 146, 154, 173, 0
 			});
-			m_ConnectionPointContainer.FindConnectionPoint(ref riid, out ppCP);
-			m_ConnectionPoint = ppCP;
+			m_ConnectionPointContainer.FindConnectionPoint(ref riid, out m_ConnectionPoint);
 			m_aEventSinkHelpers = new ArrayList();
 		}
 
